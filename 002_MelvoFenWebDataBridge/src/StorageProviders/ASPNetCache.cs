@@ -26,6 +26,13 @@ namespace MelvoFen.WebDataBridge.StorageProviders
 
         public void Update(string endpoint, object obj)
         {
+            // The cache takes no null value: a null result removes the entry, so it reads as missing.
+            if (obj == null)
+            {
+                HttpRuntime.Cache.Remove(endpoint);
+                return;
+            }
+
             // Insert overwrites any existing entry and restarts its five-minute window.
             HttpRuntime.Cache.Insert(
                 endpoint,
