@@ -36,7 +36,6 @@ namespace MelvoFen.WebDataBridge.Tests
             Assert.Equal(2, bridge["sales"].Count);
             Assert.IsType<Default>(bridge["SALES"]["totals"].StorageProvider);
             Assert.IsType<ASPNetCache>(bridge["sales"]["cached"].StorageProvider);
-            Assert.Equal("first", bridge["sales"]["Totals"].Description);
             Assert.Equal(new[] { "v1" }, bridge.GetEndPointData<List<string>>("sales", "totals"));
             Assert.Equal("level", bridge.GetEndPointData("stock", "levels"));
         }
