@@ -13,6 +13,7 @@ namespace MelvoFen.WebDataBridge
     public class WebDataBridge: List<Bridge>
     {
         private static WebDataBridge _instance = null;
+        private static readonly object instanceLock = new object();
         private List<IWebDataBridgeStorageProvider> storageProviders = null;
 
         public Bridge this[string bridgeName]
@@ -35,9 +36,12 @@ namespace MelvoFen.WebDataBridge
         {
             get
             {
-                // Lazy creation with no locking.
-                if (_instance == null)
-                    _instance = new WebDataBridge();
+                // Lazy creation under a lock, so concurrent first requests share one instance.
+                lock (instanceLock)
+                {
+                    if (_instance == null)
+                        _instance = new WebDataBridge();
+                }
 
                 return _instance;
             }
@@ -60,9 +64,9 @@ namespace MelvoFen.WebDataBridge
 
 
         /// <summary>
-        /// Calls every public method marked WebDataBridgeRegistration on a fresh instance of its
-        /// type, so each such type needs a public parameterless constructor; static methods get an
-        /// instance too.
+        /// Calls every public method marked WebDataBridgeRegistration: an instance method on a fresh
+        /// instance of its type, which so needs a public parameterless constructor; a static method
+        /// with no instance, so it may sit in a static class.
         /// </summary>
         public static void Initialize()
         {
@@ -79,7 +83,7 @@ namespace MelvoFen.WebDataBridge
                     foreach (MethodInfo method in methods)
                     {
                         if (Attribute.IsDefined(method, typeof(WebDataBridgeRegistration)))
-                            method.Invoke(Activator.CreateInstance(type), null);
+                            method.Invoke(method.IsStatic ? null : Activator.CreateInstance(type), null);
                     }
                 }
             }

@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using MelvoFen.WebDataBridge.StorageProviders;
 using Xunit;
 
@@ -83,12 +86,37 @@ namespace MelvoFen.WebDataBridge.Tests
             Assert.Equal(22, calls);
         }
 
+        [Fact]
+        public void ConcurrentFirstReadsStoreEveryEndPoint()
+        {
+            for (int round = 0; round < 100; round++)
+            {
+                var bridge = NewBridge();
+                for (int i = 0; i < 100; i++)
+                    bridge.AddEndPoint<object>("g", "e" + i, "", () => Interlocked.Increment(ref calls));
+
+                Parallel.For(0, 100, i => bridge.GetEndPointData("g", "e" + i));
+                for (int i = 0; i < 100; i++)
+                    bridge.GetEndPointData("g", "e" + i);
+            }
+            Assert.Equal(10000, calls);
+        }
+
         public class Registration
         {
             [WebDataBridgeRegistration]
             public void Register()
             {
                 WebDataBridge.Instance.AddEndPoint("Init", "Hello", "", () => "world");
+            }
+        }
+
+        public static class StaticRegistration
+        {
+            [WebDataBridgeRegistration]
+            public static void Register()
+            {
+                WebDataBridge.Instance.AddEndPoint("Init", "Static", "", () => "static");
             }
         }
 
@@ -99,6 +127,7 @@ namespace MelvoFen.WebDataBridge.Tests
             WebDataBridge.Initialize();
 
             Assert.Equal("world", WebDataBridge.Instance.GetEndPointData("init", "hello"));
+            Assert.Equal("static", WebDataBridge.Instance.GetEndPointData("init", "static"));
         }
     }
 }

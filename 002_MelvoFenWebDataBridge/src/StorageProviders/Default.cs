@@ -4,7 +4,8 @@ using System.Linq;
 namespace MelvoFen.WebDataBridge.StorageProviders
 {
     /// <summary>
-    /// Keeps values in a per-instance dictionary with no expiry.
+    /// Keeps values in a per-instance dictionary with no expiry; the one shared instance serves
+    /// concurrent requests, so each call holds a lock on the dictionary.
     /// </summary>
     public class Default : IWebDataBridgeStorageProvider
     {
@@ -15,24 +16,27 @@ namespace MelvoFen.WebDataBridge.StorageProviders
         public bool Exists(string endPoint)
         {
             // Unlike the cache provider, a key stored with a null value still counts as existing.
-            return data.Keys.Contains(endPoint);
+            lock (data)
+                return data.Keys.Contains(endPoint);
         }
 
         public T Read<T>(string endPoint) where T : class
         {
             // Throws KeyNotFoundException for an unknown key; returns null when the value is not a
             // T.
-            var o = data[endPoint] as T;
-
-            return o;
+            lock (data)
+                return data[endPoint] as T;
         }
 
         public void Update(string endpoint, object obj)
         {
-            if (!Exists(endpoint))
-                data.Add(endpoint, obj);
-            else
-                data[endpoint] = obj;
+            lock (data)
+            {
+                if (!Exists(endpoint))
+                    data.Add(endpoint, obj);
+                else
+                    data[endpoint] = obj;
+            }
         }
 
         #endregion
