@@ -8,27 +8,27 @@ namespace MelvoFen.WebDataBridge.MVC
         {
             // Passing false reads the cached data; a null result is treated as unknown or denied
             // and answered with 403.
-            object d = WebDataBridge.Instance.GetEndPointData(bridgeId, endPoint, false);
+            object data = WebDataBridge.Instance.GetEndPointData(bridgeId, endPoint, false);
 
-            if (d == null)
+            if (data == null)
             {
                 this.Response.StatusCode = 403;
             }
 
-            return Json(d, JsonRequestBehavior.AllowGet);
+            return Json(data, JsonRequestBehavior.AllowGet);
         }
 
         public JsonResult Refresh(string bridgeId, string endPoint)
         {
             // Passing true asks for freshly refreshed data rather than the cached copy.
-            object d = WebDataBridge.Instance.GetEndPointData(bridgeId, endPoint, true);
+            object data = WebDataBridge.Instance.GetEndPointData(bridgeId, endPoint, true);
 
-            if (d == null)
+            if (data == null)
             {
                 this.Response.StatusCode = 403;
             }
 
-            return Json(d, JsonRequestBehavior.AllowGet);
+            return Json(data, JsonRequestBehavior.AllowGet);
         }
     }
 }

@@ -94,8 +94,8 @@ namespace MelvoFen.WebDataBridge
             string endPoint, string description, 
             Func<T> getDataFunc) where T : class where TProvider: IWebDataBridgeStorageProvider
         {
-            bool hasnGroup = this[bridgeId] != null;
-            if (!hasnGroup)
+            bool hasGroup = this[bridgeId] != null;
+            if (!hasGroup)
                 this[bridgeId] = new Bridge(bridgeId);
 
             // A duplicate endpoint name is ignored, keeping the first registration and its fetch
@@ -168,9 +168,9 @@ namespace MelvoFen.WebDataBridge
 
         private bool HasGroup(string bridgeId)
         {
-            var has = from x in this where x.BridgeId == bridgeId.ToLower() select x;
+            var bridges = from x in this where x.BridgeId == bridgeId.ToLower() select x;
             // A group counts as present only when exactly one has that id.
-            return has.Count() == 1;
+            return bridges.Count() == 1;
         }
     }
 }
