@@ -70,7 +70,7 @@ namespace MelvoFen.WebDataBridge
         /// </summary>
         public static void Initialize()
         {
-            var assemblies = AppDomain.CurrentDomain.GetAssemblies().ToArray();
+            var assemblies = AppDomain.CurrentDomain.GetAssemblies();
 
             foreach (var assembly in assemblies)
             {

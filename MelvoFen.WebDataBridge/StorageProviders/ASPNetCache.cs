@@ -19,9 +19,7 @@ namespace MelvoFen.WebDataBridge.StorageProviders
 
         public T Read<T>(string endPoint) where T : class
         {
-            var o = HttpRuntime.Cache.Get(endPoint) as T;
-
-            return o;
+            return HttpRuntime.Cache.Get(endPoint) as T;
         }
 
         public void Update(string endpoint, object obj)
